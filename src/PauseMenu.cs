@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PauseMenu : MonoBehaviour
+{
+    public void continueGame()
+    {
+        Time.timeScale = 1;
+    }
+}

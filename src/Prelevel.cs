@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class Prelevel : MonoBehaviour
+{
+    public GameObject carSelectionPanel;
+
+    public void clickSelectCarsButton()
+    {
+        carSelectionPanel.SetActive(true);
+    }
+}
