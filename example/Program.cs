@@ -204,8 +204,9 @@ foreach ((string item, Action press) in new (string, Action)[] { ("Slower", shop
     {
         string before = State();
         press();
-        Console.WriteLine($" {item}: " + (State() == before ? "not enough, nothing changes" : State()));
-        if (State() == before || item == "sell energy")
+        string after = State();
+        Console.WriteLine($" {item}: " + (after == before ? "not enough, nothing changes" : after));
+        if (after == before || item == "sell energy")
         {
             break;
         }
