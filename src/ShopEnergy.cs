@@ -169,8 +169,7 @@ public class ShopEnergy : MonoBehaviour
         }
 
         // A social reward is granted 0.6 seconds after the button press, after the browser link
-        // has opened. delayedEnergy holds only one pending value, so a second press inside that
-        // window replaces it and resets nothing.
+        // has opened. delayedEnergy adds up the rewards pressed inside that window, each once.
         if (delayTick)
         {
             delayedTickTimer += Time.deltaTime;
@@ -180,6 +179,7 @@ public class ShopEnergy : MonoBehaviour
                 delayTick = false;
                 delayedTickTimer = 0;
                 addEnergy(delayedEnergy);
+                delayedEnergy = 0;
                 updateTexts();
             } 
         }
@@ -420,9 +420,12 @@ public class ShopEnergy : MonoBehaviour
         if (socialMediaType == 0) // Like
         {
             Application.OpenURL("https://www.facebook.com/ExampleGamePage");
+            if (PlayerPrefs.GetInt("facebookLiked") != 1)
+            {
+                delayedEnergy += 20;
+            }
             PlayerPrefs.SetInt("facebookLiked", 1);
             FindObjectOfType<AnalyticsManager>().sendFacebookLikedData();
-            delayedEnergy = 20;
             delayTick = true;
         }
         else if (socialMediaType == 1) // Share
@@ -433,9 +436,12 @@ public class ShopEnergy : MonoBehaviour
         {
             
             Application.OpenURL("https://twitter.com/ExampleGamePage");
+            if (PlayerPrefs.GetInt("twitterFollowed") != 1)
+            {
+                delayedEnergy += 20;
+            }
             PlayerPrefs.SetInt("twitterFollowed", 1);
             FindObjectOfType<AnalyticsManager>().sendTwitterFollowedData();
-            delayedEnergy = 20;
             delayTick = true;
             
         }
