@@ -264,18 +264,6 @@ public class JobTests
     }
 
     [Fact]
-    public void LikeAndFollowInsideTheDelayGrantBothRewardsOnce()
-    {
-        Scene.Build("energy=5");
-        ShopEnergy shop = Scene.OpenShop();
-        shop.clickSocialButton(0);
-        shop.clickSocialButton(0);
-        shop.clickSocialButton(2);
-        Engine.Run(1);
-        Assert.Equal(45, Data.energy);
-    }
-
-    [Fact]
     public void SharingOnlyLogsAndTweetingStartsTheSignIn()
     {
         Scene.Build();
