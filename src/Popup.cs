@@ -52,8 +52,7 @@ public class Popup : MonoBehaviour
 		} else if (popupType == PopupType.GIFT_CAR) {
 			text = transform.Find ("Text").GetComponent<Text> ();
 
-			string textString = xml.getStandardPopupTexts () [1];
-			text.text = textString;
+			text.text = xml.getStandardPopupTexts () [1];
 
 			// Clearing spawnPopup once the dialog is built keeps it from being queued again on the
 			// next check.
@@ -64,8 +63,7 @@ public class Popup : MonoBehaviour
 
 		} else if (popupType == PopupType.NOT_ENOUGH_ENERGY) {
 			text = transform.Find ("Text").GetComponent<Text> ();
-			string textString = xml.getStandardPopupTexts () [0];
-			text.text = textString;
+			text.text = xml.getStandardPopupTexts () [0];
 			// showShop makes destroyPopup open the shop when this dialog is dismissed.
 			showShop = true;
 
@@ -140,8 +138,7 @@ public class Popup : MonoBehaviour
 
 		} else if (popupType == PopupType.NOT_ENOUGH_CREDITS) {
 			text = transform.Find ("Text").GetComponent<Text> ();
-			string textString = xml.getStandardPopupTexts () [10];
-			text.text = textString;
+			text.text = xml.getStandardPopupTexts () [10];
 			showShop = true;
 		} else if (popupType == PopupType.DOUBLE_GOLD) {
 			text = transform.Find ("Text").GetComponent<Text> ();
@@ -232,7 +229,6 @@ public class Popup : MonoBehaviour
 	/// Only sets the flag; the ad itself starts in showVideoFor2XGold.
 	/// </summary>
 	public void showVideoFor2XGoldSetForRestart(){
-		AdManager adManager = FindObjectOfType<AdManager> ();
 		doubleGoldForRestart = true;
 	}
 
