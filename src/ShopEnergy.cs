@@ -84,13 +84,13 @@ public class ShopEnergy : MonoBehaviour
         group2.transform.Find("BuyEnergy3/Function").GetComponent<Text>().text = parser.getShopTexts()[3];
 
         
-        string energy1 = purchaser.GetCurrencyPrice(0);
-        string energy2 = purchaser.GetCurrencyPrice(1);
-        string energy3 = purchaser.GetCurrencyPrice(2);
+        string energy1Price = purchaser.GetCurrencyPrice(0);
+        string energy2Price = purchaser.GetCurrencyPrice(1);
+        string energy3Price = purchaser.GetCurrencyPrice(2);
         
         // Only the first tier's price is checked. If it returns "FALSE", all three prices show
         // "-", and only buyGroup1 and buyGroup2 are made non-interactable.
-        if (energy1 == "FALSE")
+        if (energy1Price == "FALSE")
         {
             buyGroup1.interactable = false;
             buyGroup2.interactable = false;
@@ -100,9 +100,9 @@ public class ShopEnergy : MonoBehaviour
         }
         else
         {
-            group2.transform.Find("BuyEnergy1/Price").GetComponent<Text>().text = energy1;
-            group2.transform.Find("BuyEnergy2/Price").GetComponent<Text>().text = energy2;
-            group2.transform.Find("BuyEnergy3/Price").GetComponent<Text>().text = energy3;
+            group2.transform.Find("BuyEnergy1/Price").GetComponent<Text>().text = energy1Price;
+            group2.transform.Find("BuyEnergy2/Price").GetComponent<Text>().text = energy2Price;
+            group2.transform.Find("BuyEnergy3/Price").GetComponent<Text>().text = energy3Price;
         }
         
 
@@ -507,56 +507,56 @@ public class ShopEnergy : MonoBehaviour
         lifterUnlocked = currentLevel > 16;
         autoAbductUnlocked = currentLevel > 12;
 
-        Button btn = group1.transform.Find("BuyLifter").GetComponent<Button>();
+        Button lifterButton = group1.transform.Find("BuyLifter").GetComponent<Button>();
         if (lifterUnlocked)
         {
             if (money >= GameData.getMarketPrice(1))
             {
-                btn.interactable = true;
-                btn.transform.Find("Price").GetComponent<Text>().color = enoughMoneyColor;
+                lifterButton.interactable = true;
+                lifterButton.transform.Find("Price").GetComponent<Text>().color = enoughMoneyColor;
             }
             else
             {
-                btn.interactable = false;
-                btn.transform.Find("Price").GetComponent<Text>().color = notEnoughMoneyColor;
+                lifterButton.interactable = false;
+                lifterButton.transform.Find("Price").GetComponent<Text>().color = notEnoughMoneyColor;
             }
         }
         else
         {
             // Locking hides the icon, price and owned count, and nothing here shows them again. A
             // panel that sees a button locked keeps it hidden even after the player unlocks it.
-            btn.interactable = false;
-            btn.transform.Find("LockIcon").GetComponent<Image>().enabled = true;
-            btn.transform.Find("Icon").gameObject.SetActive(false);
-            btn.transform.Find("Price").gameObject.SetActive(false);
-            btn.transform.Find("Owned").gameObject.SetActive(false);
+            lifterButton.interactable = false;
+            lifterButton.transform.Find("LockIcon").GetComponent<Image>().enabled = true;
+            lifterButton.transform.Find("Icon").gameObject.SetActive(false);
+            lifterButton.transform.Find("Price").gameObject.SetActive(false);
+            lifterButton.transform.Find("Owned").gameObject.SetActive(false);
         }
 
-        Button btn2 = group1.transform.Find("BuySlower").GetComponent<Button>();
+        Button slowerButton = group1.transform.Find("BuySlower").GetComponent<Button>();
         if (slowerUnlocked)
         {
             if (money >= GameData.getMarketPrice(0))
             {
-                btn2.interactable = true;
-                btn2.transform.Find("Price").GetComponent<Text>().color = enoughMoneyColor;
+                slowerButton.interactable = true;
+                slowerButton.transform.Find("Price").GetComponent<Text>().color = enoughMoneyColor;
             }
             else
             {
-                btn2.interactable = false;
-                btn2.transform.Find("Price").GetComponent<Text>().color = notEnoughMoneyColor;
+                slowerButton.interactable = false;
+                slowerButton.transform.Find("Price").GetComponent<Text>().color = notEnoughMoneyColor;
             }
         }
         else
         {
-            btn2.interactable = false;
-            btn2.transform.Find("LockIcon").GetComponent<Image>().enabled = true;
-            btn2.transform.Find("Icon").gameObject.SetActive(false);
-            btn2.transform.Find("Price").gameObject.SetActive(false);
-            btn2.transform.Find("Owned").gameObject.SetActive(false);
+            slowerButton.interactable = false;
+            slowerButton.transform.Find("LockIcon").GetComponent<Image>().enabled = true;
+            slowerButton.transform.Find("Icon").gameObject.SetActive(false);
+            slowerButton.transform.Find("Price").gameObject.SetActive(false);
+            slowerButton.transform.Find("Owned").gameObject.SetActive(false);
         }
 
 
-        Button btn3 = group1.transform.Find("BuyAutoAbduct").GetComponent<Button>();
+        Button autoAbductButton = group1.transform.Find("BuyAutoAbduct").GetComponent<Button>();
         if (autoAbductUnlocked)
         {
             // AutoAbduct is paid in energy, so its price color and interactability follow energy,
@@ -564,22 +564,22 @@ public class ShopEnergy : MonoBehaviour
             if (energy >= GameData.getMarketPrice(2))
             {
                 
-                btn3.interactable = true;
-                btn3.transform.Find("Price").GetComponent<Text>().color = enoughMoneyColor;
+                autoAbductButton.interactable = true;
+                autoAbductButton.transform.Find("Price").GetComponent<Text>().color = enoughMoneyColor;
             }
             else
             {
-                btn3.interactable = false;
-                btn3.transform.Find("Price").GetComponent<Text>().color = notEnoughMoneyColor;
+                autoAbductButton.interactable = false;
+                autoAbductButton.transform.Find("Price").GetComponent<Text>().color = notEnoughMoneyColor;
             }
         }
         else
         {
-            btn3.interactable = false;
-            btn3.transform.Find("LockIcon").GetComponent<Image>().enabled = true;
-            btn3.transform.Find("Icon").gameObject.SetActive(false);
-            btn3.transform.Find("Price").gameObject.SetActive(false);
-            btn3.transform.Find("Owned").gameObject.SetActive(false);
+            autoAbductButton.interactable = false;
+            autoAbductButton.transform.Find("LockIcon").GetComponent<Image>().enabled = true;
+            autoAbductButton.transform.Find("Icon").gameObject.SetActive(false);
+            autoAbductButton.transform.Find("Price").gameObject.SetActive(false);
+            autoAbductButton.transform.Find("Owned").gameObject.SetActive(false);
         }
         
         // Each completed social action is stored as 1 in PlayerPrefs. Its button is then disabled
@@ -599,25 +599,25 @@ public class ShopEnergy : MonoBehaviour
 
         if (facebookShared==true)
         {
-            Button like = monitor.Find("Group_3/FacebookShare").GetComponent<Button>();
-            like.interactable = false;
-            like.transform.Find("Icon").GetComponent<Image>().sprite = tickSprite;
+            Button share = monitor.Find("Group_3/FacebookShare").GetComponent<Button>();
+            share.interactable = false;
+            share.transform.Find("Icon").GetComponent<Image>().sprite = tickSprite;
             
         }
 
         if (twitterFollowed==true)
         {
-            Button like = monitor.Find("Group_3/TwitterFollow").GetComponent<Button>();
-            like.interactable = false;
-            like.transform.Find("Icon").GetComponent<Image>().sprite = tickSprite;
+            Button follow = monitor.Find("Group_3/TwitterFollow").GetComponent<Button>();
+            follow.interactable = false;
+            follow.transform.Find("Icon").GetComponent<Image>().sprite = tickSprite;
             
         }
 
         if (twitterShared==true)
         {
-            Button like = monitor.Find("Group_3/TwitterShare").GetComponent<Button>();
-            like.interactable = false;
-            like.transform.Find("Icon").GetComponent<Image>().sprite = tickSprite;
+            Button twitterShare = monitor.Find("Group_3/TwitterShare").GetComponent<Button>();
+            twitterShare.interactable = false;
+            twitterShare.transform.Find("Icon").GetComponent<Image>().sprite = tickSprite;
             
         }
 
