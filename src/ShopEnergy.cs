@@ -72,10 +72,10 @@ public class ShopEnergy : MonoBehaviour
 
         // Titles join the shop text with the energy reward. The ad reward shown here is 10, and
         // the three purchase tiers use ENERGY_IAP_COUNTS entries 0, 1 and 2.
-        group2.transform.Find("WatchAds/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + (10).ToString();
-        group2.transform.Find("BuyEnergy1/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + (GameData.ENERGY_IAP_COUNTS[0]).ToString();
-        group2.transform.Find("BuyEnergy2/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + (GameData.ENERGY_IAP_COUNTS[1]).ToString();
-        group2.transform.Find("BuyEnergy3/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + (GameData.ENERGY_IAP_COUNTS[2]).ToString();
+        group2.transform.Find("WatchAds/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + 10.ToString();
+        group2.transform.Find("BuyEnergy1/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + GameData.ENERGY_IAP_COUNTS[0].ToString();
+        group2.transform.Find("BuyEnergy2/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + GameData.ENERGY_IAP_COUNTS[1].ToString();
+        group2.transform.Find("BuyEnergy3/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + GameData.ENERGY_IAP_COUNTS[2].ToString();
 
         group2.transform.Find("WatchAds/Price").GetComponent<Text>().text = parser.getShopTexts()[13];
         group2.transform.Find("WatchAds/Function").GetComponent<Text>().text = parser.getShopTexts()[2];
@@ -124,18 +124,17 @@ public class ShopEnergy : MonoBehaviour
         group1.transform.Find("BuyAutoAbduct/Title").GetComponent<Text>().text = parser.getMarketTitles(3);
 
         // Group3
-        group3.transform.Find("FacebookLike/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + (20).ToString();
-        group3.transform.Find("FacebookShare/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + (30).ToString();
-        group3.transform.Find("TwitterFollow/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + (20).ToString();
-        group3.transform.Find("TwitterShare/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + (30).ToString();
+        group3.transform.Find("FacebookLike/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + 20.ToString();
+        group3.transform.Find("FacebookShare/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + 30.ToString();
+        group3.transform.Find("TwitterFollow/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + 20.ToString();
+        group3.transform.Find("TwitterShare/Title").GetComponent<Text>().text = parser.getShopTexts()[1] + "-" + 30.ToString();
 
         group3.transform.Find("FacebookLike/Function").GetComponent<Text>().text = parser.getShopTexts()[15];
         group3.transform.Find("FacebookShare/Function").GetComponent<Text>().text = parser.getShopTexts()[16];
         group3.transform.Find("TwitterFollow/Function").GetComponent<Text>().text = parser.getShopTexts()[17];
         group3.transform.Find("TwitterShare/Function").GetComponent<Text>().text = parser.getShopTexts()[18];
 
-        bool screenRatioCondition = GameData.isVeryWideScreen();
-        if (screenRatioCondition)
+        if (GameData.isVeryWideScreen())
         {
             transform.localScale = new Vector3(0.93f, 0.93f, 0.93f);
         }
@@ -253,8 +252,7 @@ public class ShopEnergy : MonoBehaviour
         {
             money -= price;
 
-            int temp = (dataHolder.slowers) + 1;
-            dataHolder.slowers = temp;
+            dataHolder.slowers = dataHolder.slowers + 1;
             dataHolder.money = money;
             updateTexts();
 
@@ -269,8 +267,7 @@ public class ShopEnergy : MonoBehaviour
         {
             money -= price;
             
-            int temp = (dataHolder.lifters) + 1;
-            dataHolder.lifters = temp;
+            dataHolder.lifters = dataHolder.lifters + 1;
             dataHolder.money = money;
             updateTexts();
 
@@ -316,11 +313,11 @@ public class ShopEnergy : MonoBehaviour
             energyManager.spendEnergy(price);
             energy -= price;
 
-            int temp = (dataHolder.autoAbducts) + 1;
-            dataHolder.autoAbducts = temp;
+            int autoAbducts = dataHolder.autoAbducts + 1;
+            dataHolder.autoAbducts = autoAbducts;
 
             Debug.Log("autoa: " + dataHolder.autoAbducts);
-            Debug.Log("autob: " + temp);
+            Debug.Log("autob: " + autoAbducts);
             dataHolder.energy = energy;
 
             soundPlayer.playSound(GameData.SoundType.MONEY_BUY);
@@ -584,12 +581,12 @@ public class ShopEnergy : MonoBehaviour
         
         // Each completed social action is stored as 1 in PlayerPrefs. Its button is then disabled
         // and given the tick icon, so each reward can be claimed only once per stored flag.
-        bool facebookShared = PlayerPrefs.GetInt("facebookShared") == 1 ? true : false;
-        bool facebookLiked = PlayerPrefs.GetInt("facebookLiked") == 1 ? true : false;
-        bool twitterFollowed = PlayerPrefs.GetInt("twitterFollowed") == 1 ? true : false;
-        bool twitterShared = PlayerPrefs.GetInt("twitterShared") == 1 ? true : false;
+        bool facebookShared = PlayerPrefs.GetInt("facebookShared") == 1;
+        bool facebookLiked = PlayerPrefs.GetInt("facebookLiked") == 1;
+        bool twitterFollowed = PlayerPrefs.GetInt("twitterFollowed") == 1;
+        bool twitterShared = PlayerPrefs.GetInt("twitterShared") == 1;
 
-        if (facebookLiked==true)
+        if (facebookLiked)
         {
             Button like = monitor.Find("Group_3/FacebookLike").GetComponent<Button>();
             like.interactable = false;
@@ -597,7 +594,7 @@ public class ShopEnergy : MonoBehaviour
             
         }
 
-        if (facebookShared==true)
+        if (facebookShared)
         {
             Button share = monitor.Find("Group_3/FacebookShare").GetComponent<Button>();
             share.interactable = false;
@@ -605,7 +602,7 @@ public class ShopEnergy : MonoBehaviour
             
         }
 
-        if (twitterFollowed==true)
+        if (twitterFollowed)
         {
             Button follow = monitor.Find("Group_3/TwitterFollow").GetComponent<Button>();
             follow.interactable = false;
@@ -613,7 +610,7 @@ public class ShopEnergy : MonoBehaviour
             
         }
 
-        if (twitterShared==true)
+        if (twitterShared)
         {
             Button twitterShare = monitor.Find("Group_3/TwitterShare").GetComponent<Button>();
             twitterShare.interactable = false;
