@@ -67,7 +67,7 @@ public class School : MonoBehaviour
     {
         if (!busSpawned)
         {
-            if (firstFrame == true)
+            if (firstFrame)
             {
                 firstFrame = false;
                 // Bir kere cizge disinda bir araba acildiginda cizgi etrafinda glitch yaratiyordu. Bu yuzden frame 1'deki pozisyonu circle fonksiyonlariyla posa atiyorum.
