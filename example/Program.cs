@@ -66,7 +66,7 @@ void Close(Component component)
     Engine.Frame();
 }
 
-Job("1. Text dialogs");
+Job("Text dialogs");
 foreach (Type type in new[] { Type.TEXT, Type.GIFT_CAR, Type.NOT_ENOUGH_ENERGY, Type.RATE_US, Type.NOT_ENOUGH_CREDITS, Type.DOUBLE_GOLD, Type.MORE_ENERGY, Type.GAME_CENTER_ERROR, Type.HELP_SCREEN })
 {
     // A dialog waits to be shown.
@@ -74,19 +74,19 @@ foreach (Type type in new[] { Type.TEXT, Type.GIFT_CAR, Type.NOT_ENOUGH_ENERGY, 
     Close(Dialog(type));
 }
 
-Job("2. Statistics");
+Job("Statistics");
 Console.WriteLine($" abducted slow {PlayerPrefs.GetString("abductedCarsSlow")}, average {PlayerPrefs.GetString("abductedCarsAverage")}, fast {PlayerPrefs.GetString("abductedCarsFast")}");
 Close(Dialog(Type.STATISTICS));
 
-Job("3. Daily gift");
+Job("Daily gift");
 Console.WriteLine($" dailyGiftIndex {PlayerPrefs.GetInt("dailyGiftIndex")}, gifts {string.Join(", ", GameData.DAILY_GIFT_MONEYS)}");
 Close(Dialog(Type.DAILY_GIFT));
 
-Job("4. Claim credits, claim energy");
+Job("Claim credits, claim energy");
 Close(Dialog(Type.CLAIM_CREDITS));
 Close(Dialog(Type.CLAIM_ENERGY));
 
-Job("5. Boss tutorial");
+Job("Boss tutorial");
 Popup boss = Dialog(Type.BOSS_MENU);
 while (Shown(boss))
 {
@@ -95,7 +95,7 @@ while (Shown(boss))
     Console.WriteLine(" next: " + (Shown(boss) ? boss.transform.Find("Monitor/Explanation").GetComponent<Text>().text : "closed"));
 }
 
-Job("6. Closing");
+Job("Closing");
 foreach (Type type in new[] { Type.NOT_ENOUGH_CREDITS, Type.NOT_ENOUGH_ENERGY })
 {
     Scene.Open(type).destroyPopup();
@@ -114,7 +114,7 @@ declined.showVideoFor2XGoldSetForRestart();
 declined.destroyPopup();
 Engine.Frame();
 
-Job("7. Double gold ad");
+Job("Double gold ad");
 foreach (bool restart in new[] { false, true })
 {
     Console.WriteLine(restart ? " watched on a restart:" : " watched:");
@@ -129,14 +129,14 @@ foreach (bool restart in new[] { false, true })
     Console.WriteLine($" money {money} -> {data.money} (the level gave {PlayerPrefs.GetInt("levelGold")})");
 }
 
-Job("8. Extra energy ad");
+Job("Extra energy ad");
 int energy = data.energy;
 Popup moreEnergy = Scene.Open(Type.MORE_ENERGY);
 moreEnergy.showVideoForExtraEnergy();
 Engine.Frame();
 Console.WriteLine($" energy {energy} -> {data.energy}, dialog shown {Shown(moreEnergy)}");
 
-Job("9. Resume");
+Job("Resume");
 // The pause menu has stopped the game.
 Time.timeScale = 0;
 Popup pause = Scene.Open(Type.TEXT);
@@ -145,13 +145,13 @@ CanvasGroup pauseGroup = pause.GetComponent<CanvasGroup>();
 Console.WriteLine($" time scale 0 -> {Time.timeScale}, pause dialog alpha {pauseGroup.alpha}, interactable {pauseGroup.interactable}");
 Close(pause);
 
-Job("10. Rate");
+Job("Rate");
 Popup rate = Scene.Open(Type.RATE_US);
 rate.openStorePage();
 Console.WriteLine(" ratedStorePage " + PlayerPrefs.GetInt("ratedStorePage"));
 Close(rate);
 
-Job("11. School bus");
+Job("School bus");
 Scene.Bus.SetActive(true);
 Engine.Frame();
 School school = Scene.Bus.GetComponent<School>();
@@ -176,18 +176,18 @@ while (bus.enabled && Time.time - start < 60)
 }
 Console.WriteLine($" stopped after {Time.time - start:F1} s at {Scene.Bus.transform.position}, moving {bus.enabled}, marking {bus.reverseMarkMesh}");
 
-Job("12. Shop opening");
+Job("Shop opening");
 ShopEnergy shop = Scene.OpenShop();
 Show(shop.transform);
 shop.showMarketCategory(2);
 Show(shop.transform.Find("Monitor/Group_2"));
 
-Job("18. Power-up highlight");
+Job("Power-up highlight");
 Console.WriteLine(" bumpShopPowerUp " + PlayerPrefs.GetInt("bumpShopPowerUp"));
 Engine.Run(2);
 Console.WriteLine(" 2 s after opening: bumpShopPowerUp " + PlayerPrefs.GetInt("bumpShopPowerUp"));
 
-Job("13. Pages");
+Job("Pages");
 for (int press = 0; press < 3; press++)
 {
     shop.clickNext();
@@ -196,7 +196,7 @@ for (int press = 0; press < 3; press++)
 shop.showMarketCategory(3);
 Console.WriteLine(" page 3: " + shop.transform.Find("Monitor/Title").GetComponent<Text>().text);
 
-Job("14. Buying");
+Job("Buying");
 shop.showMarketCategory(1);
 foreach ((string item, Action press) in new (string, Action)[] { ("Slower", shop.clickBuySlower), ("Lifter", shop.clickBuyLifter), ("AutoAbduct", shop.clickBuyAutoAbduct), ("sell energy", shop.clickSellEnergy) })
 {
@@ -214,19 +214,19 @@ foreach ((string item, Action press) in new (string, Action)[] { ("Slower", shop
 }
 Show(shop.transform.Find("Monitor"));
 
-Job("15. Ad for energy");
+Job("Ad for energy");
 energy = data.energy;
 shop.clickWatchAds();
 Engine.Run(0.6f);
 Console.WriteLine($" energy {energy} -> {data.energy}, shown {shop.transform.Find("Monitor/Scoreboard/EnergyPart/Value").GetComponent<Text>().text}, ads button on {shop.adsGroup.interactable}");
 
-Job("16. Energy pack");
+Job("Energy pack");
 shop.clickBuyButton(0);
 Console.WriteLine(" waiting popup shown " + (shop.transform.Find("WaitingPopup(Clone)") != null));
 Engine.Frame();
 Console.WriteLine(" then shown " + (shop.transform.Find("WaitingPopup(Clone)") != null));
 
-Job("17. Social");
+Job("Social");
 shop.showMarketCategory(3);
 foreach (int social in new[] { 0, 2 })
 {
@@ -241,7 +241,7 @@ shop.clickSocialButton(1);
 shop.clickSocialButton(3);
 Show(shop.transform.Find("Monitor/Group_3"));
 
-Job("19. Back");
+Job("Back");
 shop.clickBackButton();
 Console.WriteLine(" garage money " + Scene.GarageMoney.text);
 shop.destroyPanel();
